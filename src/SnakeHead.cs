@@ -96,10 +96,10 @@ public class SnakeHead : MonoBehaviour {
 			// Only one direction is applied per frame; vertical input takes priority over
 			// horizontal.
 			rigidbody.velocity = _up * speed;
-		} else if (Input.GetAxis("Horizontal") > 0) {
-			rigidbody.velocity = _right * speed;
 		} else if (Input.GetAxis("Vertical") < 0) {
 			rigidbody.velocity = _up * -1 * speed;
+		} else if (Input.GetAxis("Horizontal") > 0) {
+			rigidbody.velocity = _right * speed;
 		} else if (Input.GetAxis("Horizontal") < 0) {
 			rigidbody.velocity = _right * -1 * speed;
 		}
