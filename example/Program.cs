@@ -47,8 +47,7 @@ public static class Program {
 		var rows = Enumerable.Range (0, 2 * edge + 1).Select (r => new string (' ', 2 * edge + 1).ToCharArray ()).ToArray ();
 		// The head is drawn last, over its newest segment
 		foreach (var c in Scene.All<Collider> ().OrderBy (c => c.rigidbody != null)) {
-			var o = c.gameObject;
-			char mark = o.GetComponent<SnakeHead> () != null ? '@' : o.GetComponent<SnakeBodySegment> () != null ? 'o' : o.GetComponent<FoodObject> () != null ? '*' : '#';
+			char mark = c.gameObject.GetComponent<MonoBehaviour> () switch { SnakeHead => '@', SnakeBodySegment => 'o', FoodObject => '*', _ => '#' };
 			int x = (int)MathF.Round (c.transform.position.x), z = (int)MathF.Round (c.transform.position.z);
 			for (int i = x - (int)(c.size.x / 2); i <= x + (int)(c.size.x / 2); i++) {
 				for (int j = z - (int)(c.size.z / 2); j <= z + (int)(c.size.z / 2); j++) {
